@@ -1,0 +1,6 @@
+public enum CurrencyEnum
+{
+	Money,
+	Energy,
+	Exp
+}
