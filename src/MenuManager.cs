@@ -491,6 +491,8 @@ public class MenuManager : MonoBehaviour
 
 			trackNameText.text = raceTracks [trackIndex].trackName;
 			trackRaceType.text = raceTracks [trackIndex].raceType.ToString ();
+			trackLaps.text = raceTracks [trackIndex].laps.ToString ();
+			trackOpponents.text = raceTracks [trackIndex].opponents.ToString ();
 
 			for (int i = 0; i < descriptions.Count; i++) {
 				if (descriptions [i].TypeName == raceTracks [trackIndex].raceType) {
