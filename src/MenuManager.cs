@@ -32,6 +32,8 @@ public class MenuManager : MonoBehaviour
 		public int price;
 		public bool unlocked;
         public bool bought;
+		// The inspector's flags, kept by Start: unlocked and bought then hold the saved state.
+		[System.NonSerialized] public bool defaultUnlocked, defaultBought;
         public int tier;
         [Header("Stats")][Range(0.0f,1.0f)]		
 		public float topSpeed;
@@ -71,6 +73,7 @@ public class MenuManager : MonoBehaviour
 		public Sprite trackImage;
 		public string sceneName;
 		public bool unlocked;
+		[System.NonSerialized] public bool defaultUnlocked;
 		public int laps = 3;
 		public int opponents = 5;
 		
@@ -208,6 +211,13 @@ public class MenuManager : MonoBehaviour
 
 		UpdateUIPanels ();
 
+		foreach (MenuVehicle menuVehicle in menuVehicles) {
+			menuVehicle.defaultUnlocked = menuVehicle.unlocked;
+			menuVehicle.defaultBought = menuVehicle.bought;
+		}
+		foreach (RaceTracks raceTrack in raceTracks) {
+			raceTrack.defaultUnlocked = raceTrack.unlocked;
+		}
 		CheckUnlockState ();
 
 		InitializeVehicles ();
@@ -920,6 +930,7 @@ public class MenuManager : MonoBehaviour
 	public void ClearData()
 	{
 		PlayerData.ClearData ();
+		StoryManager.instance.ResetStory ();
 		CheckUnlockState ();
 	}
 
@@ -1059,9 +1070,9 @@ public class MenuManager : MonoBehaviour
 	void CheckUnlockState()
 	{
 		for (int i = 0; i < menuVehicles.Count; i++) {
-			if (menuVehicles [i].bought) {
+			if (menuVehicles [i].defaultBought) {
                 PlayerPrefs.SetInt(menuVehicles [i].name, 2);
-            } else if (menuVehicles [i].unlocked && PlayerPrefs.GetInt(menuVehicles [i].name) != 2) {
+            } else if (menuVehicles [i].defaultUnlocked && PlayerPrefs.GetInt(menuVehicles [i].name) != 2) {
 				// PlayerPrefs keeps one int per vehicle name: 0 locked, 1 unlocked but not bought,
 				// 2 bought. The inspector flags only raise the stored value, never lower it, and a
 				// value other than 0 or 1 counts as bought.
@@ -1080,7 +1091,7 @@ public class MenuManager : MonoBehaviour
 		}
 
 		for (int i = 0; i < raceTracks.Count; i++) {
-			if (raceTracks [i].unlocked) {
+			if (raceTracks [i].defaultUnlocked) {
 				// A track flagged unlocked in the inspector writes 1. The stored value then
 				// decides the flag, so a track unlocked in an earlier session stays unlocked.
 				PlayerPrefs.SetInt (raceTracks[i].trackName, 1);

@@ -139,19 +139,31 @@ public class PlayerDataTests : SceneTest
 	public void ClearDataPutsEverythingBackToTheStart ()
 	{
 		PlayerPrefs.SetInt ("energy", 3);
+		PlayerPrefs.SetInt ("money", 200);
+		PlayerPrefs.SetInt (StoryManager.STORY_PROGRESS_KEY, 1);
 		Start ();
 		ToGarageAt (0);
 		menu.UpgradeVehicle ();
 		menu.NextSuit ();
+		menu.Next ();
+		menu.BuyVehicle ();
 		Frame ();
-		Assert.Equal ("70", menu.playerCurrency.text);
+		Assert.Equal ("90", menu.playerCurrency.text);
 
 		menu.ClearData ();
 		Frame ();
+		Assert.True (menu.buyButton.gameObject.activeSelf);
+		Assert.Equal (1, PlayerPrefs.GetInt ("Viper"));
+		menu.Prev ();
+		Frame ();
+		Assert.True (menu.selectButton.gameObject.activeSelf);
 		Assert.Equal ("100", menu.playerCurrency.text);
 		Assert.Equal ("10/10", menu.playerEnergy.text);
 		Assert.Equal ("Level 1", menu.upgradeLevel.text);
 		Assert.Equal ("Red", menu.pilotSuitText.text);
 		Assert.Equal ("Red", menu.menuVehicles [0].bodyMaterial.mainTexture.name);
+		menu.ToChampionship ();
+		Frame ();
+		Assert.Equal ("Harbor Cup", menu.nameLevel.text);
 	}
 }
