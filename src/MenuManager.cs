@@ -696,33 +696,33 @@ public class MenuManager : MonoBehaviour
         ChangeVehicleColor(actualColorIndex);
 	}
 
-	public void AddLaps(int index)
+	public void AddLaps(int amount)
 	{
 		PlayButtonSFX ();
-		raceTracks [trackIndex].laps += index;
+		raceTracks [trackIndex].laps += amount;
 	}
 
-	public void AddOpponent(int index)
+	public void AddOpponent(int amount)
 	{
 		PlayButtonSFX ();
-		raceTracks [trackIndex].opponents += index;
+		raceTracks [trackIndex].opponents += amount;
 	}
 
-	public void AddRaceType(int index)
+	public void AddRaceType(int amount)
 	{
-		AddRaceType (index, true);
+		AddRaceType (amount, true);
 	}
 
 	/// <summary>
-	/// The index is a step, not a race type. For example, -1 from 3 (SpeedTrap) gives 2
+	/// The amount is a step, not a race type. For example, -1 from 3 (SpeedTrap) gives 2
 	/// (LapKnockout). Values outside 1..5 change nothing until Update clamps them.
 	/// </summary>
-	public void AddRaceType(int index, bool playsound = true)
+	public void AddRaceType(int amount, bool playsound = true)
 	{
 		if (playsound) {
 			PlayButtonSFX();
 		}
-		raceIndex += index;
+		raceIndex += amount;
 		switch (raceIndex) {
 		case 1:
 			raceTracks [trackIndex].raceType = RaceManager.RaceType.Circuit;
