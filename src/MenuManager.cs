@@ -123,7 +123,7 @@ public class MenuManager : MonoBehaviour
     public GameObject suitPanel;
     public GameObject upgradePanel;
     private int actualColorIndex;
-    private int MaxColorIndex;
+    private int colorCount;
 
 	[Header("Track Panel UI")]
 	public Image trackpanelImage;
@@ -482,11 +482,11 @@ public class MenuManager : MonoBehaviour
 			} 
             if (suitPanel) {
                 // The colour index is read from PlayerPrefs every frame, so NextSuit and PrevSuit
-                // start from the saved value. MaxColorIndex is the list count, which NextSuit and
+                // start from the saved value. colorCount is the list count, which NextSuit and
                 // PrevSuit use to wrap around.
                 actualColorIndex = PlayerPrefs.GetInt("VehicleColor" + menuVehicles[playerVehicleIndex].resourceName, 0);
                 pilotSuitText.text = menuVehicles [playerVehicleIndex].vehicleColors[actualColorIndex].name;
-                MaxColorIndex = menuVehicles[playerVehicleIndex].vehicleColors.Count;
+                colorCount = menuVehicles[playerVehicleIndex].vehicleColors.Count;
             }
 			break;
 		case MenuState.QuickRace:
@@ -678,7 +678,7 @@ public class MenuManager : MonoBehaviour
 		PlayButtonSFX ();
 		// The suit index wraps around in both directions. With 3 colours, NextSuit goes 0,1,2,0
 		// and PrevSuit goes 0,2,1,0.
-		if (actualColorIndex < MaxColorIndex - 1) {
+		if (actualColorIndex < colorCount - 1) {
             actualColorIndex++;
         } else {
             actualColorIndex = 0;
@@ -691,7 +691,7 @@ public class MenuManager : MonoBehaviour
 		if (actualColorIndex > 0) {
 			actualColorIndex--;
         } else {
-            actualColorIndex = MaxColorIndex - 1;
+            actualColorIndex = colorCount - 1;
         }
         ChangeVehicleColor(actualColorIndex);
 	}
